@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class MoonMovement : MonoBehaviour
+{
+    /// <summary>
+    /// Degrees per second of orbit around the world origin, about its own up axis.
+    /// </summary>
+    public float TurnSpeed;
+    // Update is called once per frame
+    void Update()
+    {
+        // updates position to move the character properly
+        transform.RotateAround(new Vector3(0, 0, 0), transform.up, Time.deltaTime * TurnSpeed);
+    }
+}
