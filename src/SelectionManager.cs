@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Tracks what the last left click picked. Each frame, only the player flag is read from the click.
+/// Tracks what the last left click picked. Each frame, Select reads the turret, resource and player
+/// flags from the click, then playerSelect has the last word on the player flag.
 /// </summary>
 public class SelectionManager : MonoBehaviour
 {
@@ -21,6 +22,7 @@ public class SelectionManager : MonoBehaviour
         // Reset at the start of every frame, before the click is read.
         currentObject = null;
 
+        Select();
         playerSelect();
     }
 
