@@ -22,10 +22,9 @@ public class BuildingScript : MonoBehaviour
         economy.Energy -= EnergyCost;
         economy.Metal -= MetalCost;
 
-        // The per-second gain is added once, straight to the stock, not to the controller's
-        // repeating gain rate.
-        economy.Energy += EnergyGainPerSecond;
-        economy.Metal += MetalGainPerSecond;
+        // The building's gain is added to the controller's gain per second.
+        economy.EnergyGainPerSecond += EnergyGainPerSecond;
+        economy.MetalGainPerSecond += MetalGainPerSecond;
     }
 
 

@@ -121,8 +121,8 @@ public class BuildingSelect : MonoBehaviour
             ExtraScreenUI_resource.SetActive(true);
             ExtraScreenUI_player.SetActive(false);
 
-            // Only metal gain is shown, so an energy-only building reads as zero.
-            resourceGain = buildingScript.MetalGainPerSecond;
+            // A building gains Energy or Metal, so the sum is the gain it has.
+            resourceGain = buildingScript.EnergyGainPerSecond + buildingScript.MetalGainPerSecond;
             gainText.text = "Gain p/s: " + resourceGain;
         }
         if (selectionManager.resourceSelected == false)
