@@ -58,6 +58,7 @@ public class PlayerMovement : MonoBehaviour
                         // stays upright on the curved surface.
                         transform.rotation = Quaternion.LookRotation(hit.point - transform.position, attractor.GravityUp);
                         destination = hit.point;
+                        isWalking = true;
                         m_Animator.SetBool("isWalking", true);
                     }
                 }
@@ -68,6 +69,12 @@ public class PlayerMovement : MonoBehaviour
         // Calculates the current step between the start and the destination based on the speed multiplied by the time
         float step = speed * Time.deltaTime;
 
+        // The astronaut stands where it is until it is given a destination, and shows it walks on
+        // every frame of the way, over PlayerController's axis flag.
+        if (!isWalking)
+            return;
+        m_Animator.SetBool("isWalking", true);
+
         // Moving player
         transform.position = Vector3.MoveTowards(transform.position, destination, step);
 
@@ -76,6 +83,7 @@ public class PlayerMovement : MonoBehaviour
         if(transform.position == destination)
         {
             m_Animator.SetBool("isWalking", false);
+            isWalking = false;
         }
     }
 
