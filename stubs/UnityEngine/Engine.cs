@@ -78,7 +78,8 @@ namespace UnityEngine
         public static void Report(Exception e)
         {
             if (e is TargetInvocationException t) e = t.InnerException;
-            MethodBase at = new System.Diagnostics.StackTrace(e).GetFrame(0)?.GetMethod();
+            MethodBase at = new System.Diagnostics.StackTrace(e).GetFrames().Select(f => f.GetMethod())
+                .FirstOrDefault(m => m?.DeclaringType?.Assembly != typeof(object).Assembly);
             Console.WriteLine($"{e.GetType().Name}: {e.Message}" + (at == null ? "" : $" at {at.DeclaringType?.Name}.{at.Name}"));
         }
 
@@ -177,7 +178,9 @@ namespace UnityEngine
                 Send(b, "Start");
             }
 
-            if (Input.GetMouseButtonDown(0)) EventSystem.SendClick();
+            // A press of the host's is also its release: the press finds its object now, and the
+            // click reaches it after Update, as a release does in a later frame in Unity.
+            GameObject pressed = Input.GetMouseButtonDown(0) ? EventSystem.Pressed() : null;
 
             while (fixedTime + Time.fixedDeltaTime <= Time.timeAsDouble + Epsilon)
             {
@@ -188,6 +191,8 @@ namespace UnityEngine
 
             foreach (Behaviour b in Running().Where(b => b.started).ToList())
                 if (b.Alive && b.enabled && b.gameObject.activeInHierarchy) Send(b, "Update");
+
+            EventSystem.Click(pressed);
 
             foreach (Invocation i in invokes.Where(i => i.due <= Time.timeAsDouble + Epsilon).OrderBy(i => i.due).ToList())
             {

@@ -77,12 +77,18 @@ namespace UnityEngine.EventSystems
 
         public bool IsPointerOverGameObject() => pointerOverUI;
 
-        /// <summary>A left press off UI: the click goes to the nearest handler of the hit object or its parents.</summary>
-        internal static void SendClick()
+        /// <summary>What a left press off UI lands on: the object that the pointer's ray hits.</summary>
+        internal static GameObject Pressed()
         {
             Camera cam = Camera.main;
-            if (pointerOverUI || cam == null || !Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, Mathf.Infinity)) return;
-            for (Transform t = hit.transform; t != null; t = t.parent)
+            if (pointerOverUI || cam == null || !Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, Mathf.Infinity)) return null;
+            return hit.transform.gameObject;
+        }
+
+        /// <summary>The click, on release: to the handlers of the pressed object, or of its nearest parent that has one.</summary>
+        internal static void Click(GameObject pressed)
+        {
+            for (Transform t = pressed == null ? null : pressed.transform; t != null; t = t.parent)
             {
                 var handlers = t.gameObject.components.OfType<IPointerClickHandler>().ToList();
                 foreach (IPointerClickHandler h in handlers)
