@@ -294,14 +294,9 @@ public static class Scenes
         script.localUI.AddComponent<EnemyUI>().healthBar = script.healthBar;
         script.turnPart = Obj("TurnPart", enemy.transform).transform;
         script.firePoint = Obj("BombBay", script.turnPart, new Vector3(0, -1.5f, 0)).transform;
-        GameObject bomb = GameObject.Prefab("Bomb");
-        bomb.tag = "Bomb";
-        bomb.AddComponent<SphereCollider>().radius = 0.3f;
-        Bullet bombScript = bomb.AddComponent<Bullet>();
-        bombScript.speed = 20;
-        bombScript.damage = 50;
-        bombScript.impactEffect = Effect("BombImpact");
-        script.bomb = bomb;
+        script.bomb = Bullet("Bomb", 0);
+        script.bomb.tag = "Bomb";
+        script.bomb.GetComponent<Bullet>().speed = 20;
         kind(script);
         return enemy;
     }

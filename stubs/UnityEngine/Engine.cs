@@ -144,7 +144,7 @@ namespace UnityEngine
             switch (value)
             {
                 case Object o: return map.TryGetValue(o, out Object copy) ? copy : o;
-                case Array a when typeof(Object).IsAssignableFrom(a.GetType().GetElementType()):
+                case Array a:
                     var array = (Array)a.Clone();
                     for (int i = 0; i < array.Length; i++) array.SetValue(Remap(array.GetValue(i), map), i);
                     return array;

@@ -54,8 +54,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object") { }
-
         /// <summary>Joins the active scene.</summary>
         public GameObject(string name) : this(name, false) { }
 
@@ -116,14 +114,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T found = GetComponent<T>();
-            for (int i = 0; found == null && i < transform.childCount; i++)
-                found = transform.GetChild(i).gameObject.GetComponentInChildren<T>();
-            return found;
-        }
-
         /// <summary>The first active object of the scene with that name.</summary>
         public static GameObject Find(string name) => Engine.Active().FirstOrDefault(g => g.name == name);
 
@@ -144,7 +134,6 @@ namespace UnityEngine
         public bool CompareTag(string t) => go.CompareTag(t);
         public T GetComponent<T>() => go.GetComponent<T>();
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
     }
 
     public class Behaviour : Component

@@ -102,7 +102,6 @@ namespace UnityEngine
     {
         public float mass = 1f;
         public bool useGravity = true;
-        public bool isKinematic;
         public RigidbodyConstraints constraints;
         public Vector3 velocity;
 
@@ -150,7 +149,6 @@ namespace UnityEngine
     {
         /// <summary>Every layer but Ignore Raycast (2).</summary>
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
 
         static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
@@ -201,7 +199,7 @@ namespace UnityEngine
         internal static void Step()
         {
             List<Collider> colliders = Colliders();
-            foreach (Rigidbody body in Engine.Active().SelectMany(g => g.components.OfType<Rigidbody>()).Where(b => !b.isKinematic).ToList())
+            foreach (Rigidbody body in Engine.Active().SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
             {
                 body.position += body.velocity * Time.fixedDeltaTime;
                 SphereCollider own = body.GetComponent<SphereCollider>();
