@@ -18,7 +18,14 @@ public class Host
     {
         var host = new Host();
         string line;
-        while (!Application.quitting && (line = Console.ReadLine()) != null) host.Command(line);
+        while (!Application.quitting && (line = Console.ReadLine()) != null)
+        {
+            try { host.Command(line); }
+            catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine($"can't read '{line}': {e.Message}");
+            }
+        }
     }
 
     /// <summary>Starts the game afresh at a build index, as a new run of the program would.</summary>
