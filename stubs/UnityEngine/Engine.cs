@@ -60,7 +60,7 @@ namespace UnityEngine
         }
 
         /// <summary>Sends a message by name, private methods included; what it throws is printed.</summary>
-        public static void Send(Component c, string message, params object[] args)
+        internal static void Send(Component c, string message, params object[] args)
         {
             var key = (c.GetType(), message);
             if (!messages.TryGetValue(key, out MethodInfo m))
@@ -75,7 +75,7 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Report(e.InnerException); }
         }
 
-        public static void Report(Exception e)
+        internal static void Report(Exception e)
         {
             if (e is TargetInvocationException t) e = t.InnerException;
             MethodBase at = new System.Diagnostics.StackTrace(e).GetFrames().Select(f => f.GetMethod())
@@ -121,7 +121,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject from, Transform parent, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
         {
-            var to = new GameObject(from.name, true) { tag = from.tag, layer = from.layer, activeSelfValue = from.activeSelfValue };
+            var to = new GameObject(from.name, parent == null) { tag = from.tag, layer = from.layer, activeSelfValue = from.activeSelfValue };
             to.transform.parentValue = parent;
             parent?.children.Add(to.transform);
             to.transform.localPosition = from.transform.localPosition;
