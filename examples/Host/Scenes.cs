@@ -255,15 +255,13 @@ public static class Scenes
         ui.rangeText = Text(panelName + "Range", tower.localUI.transform);
         ui.rateText = Text(panelName + "FireRate", tower.localUI.transform);
         ui.healthBar = Image(panelName + "Health", tower.localUI.transform);
-        Button[] buttons = new Button[upgrades.Length];
         for (int i = 0; i < upgrades.Length; i++)
         {
-            buttons[i] = Button(upgrades[i], tower.localUI.transform);
-            buttons[i].interactable = i == 0;
-            if (turret.GetComponent<BuildingScript>() == null) buttons[i].interactable = false;
-            else if (upgrades[0] == "damage") buttons[i].onClick.AddPersistentListener<int>(ui.UpgradeTurret, i + 1);
-            else buttons[i].onClick.AddPersistentListener<int>(ui.UpgradeLaser, i + 1);
-            typeof(turretUI).GetField(upgrades[i]).SetValue(ui, buttons[i]);
+            Button button = Button(upgrades[i], tower.localUI.transform);
+            button.interactable = i == 0;
+            if (upgrades[0] == "damage") button.onClick.AddPersistentListener<int>(ui.UpgradeTurret, i + 1);
+            else button.onClick.AddPersistentListener<int>(ui.UpgradeLaser, i + 1);
+            typeof(turretUI).GetField(upgrades[i]).SetValue(ui, button);
         }
         return tower;
     }
