@@ -78,8 +78,7 @@ public class Host
         if (button == null) { Console.WriteLine($"no active button {name}"); return; }
         if (!button.interactable) { Console.WriteLine($"button {name} is not interactable"); return; }
         EventSystem.pointerOverUI = true;
-        button.onClick.Invoke();
-        Engine.Frame();
+        Engine.Frame(button.onClick.Invoke);
         EventSystem.pointerOverUI = hovering;
     }
 

@@ -165,8 +165,8 @@ namespace UnityEngine
             else c.resumeFrame = Time.frameCount + 1;
         }
 
-        /// <summary>One frame of 0.02 s times Time.timeScale.</summary>
-        public static void Frame()
+        /// <summary>One frame of 0.02 s times Time.timeScale; a UI event, if any, runs once the frame's Starts have.</summary>
+        public static void Frame(Action uiEvent = null)
         {
             Time.frameCount++;
             Time.deltaTime = Time.fixedDeltaTime * Time.timeScale;
@@ -181,6 +181,7 @@ namespace UnityEngine
             // A press of the host's is also its release: the press finds its object now, and the
             // click reaches it after Update, as a release does in a later frame in Unity.
             GameObject pressed = Input.GetMouseButtonDown(0) ? EventSystem.Pressed() : null;
+            uiEvent?.Invoke();
 
             while (fixedTime + Time.fixedDeltaTime <= Time.timeAsDouble + Epsilon)
             {
