@@ -96,4 +96,11 @@ public class CameraMovement : MonoBehaviour
     {
         soundtrack.start();
     }
+
+    void OnDestroy()
+    {
+        // The soundtrack belongs to this scene's camera and stops when a scene load removes it.
+        soundtrack.stop(STOP_MODE.ALLOWFADEOUT);
+        soundtrack.release();
+    }
 }

@@ -3,14 +3,16 @@ using UnityEngine;
 public class CollisionDetection : MonoBehaviour
 {
     /// <summary>
-    /// Set while a Turret or ResourceGain trigger overlaps; the exit of any one such collider
-    /// clears it, even if another still overlaps.
+    /// Set while a Turret or ResourceGain collider overlaps; it clears once the last of them has
+    /// left.
     /// </summary>
     public bool touching;
+    int overlaps;
     void OnTriggerEnter(Collider collider)
     {
         if (collider.CompareTag("Turret") || collider.CompareTag("ResourceGain"))
         {
+            overlaps++;
             touching = true;
         }
     }
@@ -19,7 +21,7 @@ public class CollisionDetection : MonoBehaviour
     {
         if (collider.CompareTag("Turret") || collider.CompareTag("ResourceGain"))
         {
-            touching = false;
+            touching = --overlaps > 0;
         }
     }
 }

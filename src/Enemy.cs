@@ -49,6 +49,7 @@ public class Enemy : MonoBehaviour, IPointerClickHandler
     [HideInInspector]
     public float health;
     public float startHealth = 100f;
+    private bool isDead;
 
 
     void Start()
@@ -134,8 +135,11 @@ public class Enemy : MonoBehaviour, IPointerClickHandler
         // The fill can go below zero on a killing hit; the object is destroyed right after.
         healthBar.fillAmount = health / startHealth;
 
-        if (health <= 0)
+        // isDead stops further hits in the same frame from running Die again, since Destroy is
+        // deferred.
+        if (health <= 0 && !isDead)
         {
+            isDead = true;
             Die();
         }
     }

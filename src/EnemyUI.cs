@@ -40,7 +40,7 @@ public class EnemyUI : MonoBehaviour
 
             if (Physics.Raycast(ray, out hit, 500.0f))
             {
-                if (hit.collider != gameObject || hit.collider != GetComponentInParent<GameObject>())
+                if (hit.collider.gameObject != gameObject && hit.collider.gameObject != parentEnemyScript.gameObject)
                 {
                     gameObject.SetActive(false);
                 }

@@ -141,8 +141,9 @@ public class GroundPlacementController : MonoBehaviour
         else
         {
             // Off ground the preview is removed, but the index is kept, so Update makes a new one
-            // when the cursor returns.
+            // when the cursor returns. Nothing is placed in this frame.
             Destroy(currentPlaceableObject);
+            wasHit = null;
         }
     }
 
@@ -163,7 +164,7 @@ public class GroundPlacementController : MonoBehaviour
             {
                 // A placement overlapping another turret or resource building is silently refused;
                 // the preview stays.
-                if (!currentPlaceableObject.GetComponent<CollisionDetection>().touching)
+                if (wasHit != null && !currentPlaceableObject.GetComponent<CollisionDetection>().touching)
                 {
                     GameObject place = (GameObject)Instantiate(placeableObjectPrefabs[currentPrefabIndex], currentPlaceableObject.transform.position, currentPlaceableObject.transform.rotation);
                     // Parenting to the hit transform makes the building move with the surface it

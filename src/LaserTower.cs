@@ -119,6 +119,12 @@ public class LaserTower : MonoBehaviour
 
             Laser();
         }
+        else if (lineRenderer.enabled)
+        {
+            lineRenderer.enabled = false;
+            impactEffect.Stop();
+            impactLight.enabled = false;
+        }
     }
 
     void Laser()

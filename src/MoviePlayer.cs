@@ -46,7 +46,7 @@ public class MoviePlayer : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButtonDown(0) && videoPlayer.isPrepared)
         {
             clicks++;
             if (clicks == 1)
@@ -86,8 +86,16 @@ public class MoviePlayer : MonoBehaviour
         SceneManager.LoadScene("MainEport", LoadSceneMode.Single);
     }
 
+    void OnDestroy()
+    {
+        // The movie's sound ends with the movie scene, whether the clip ended or was skipped.
+        videoSound.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+        videoSound.release();
+    }
+
     /// <summary>
-    /// Counts left clicks. Only the first and second clicks have an effect; later ones do nothing.
+    /// Counts left clicks once the clip is prepared. Only the first and second clicks have an
+    /// effect; later ones do nothing.
     /// </summary>
     private int clicks;
 

@@ -256,6 +256,12 @@ public class Tower : MonoBehaviour, IPointerClickHandler
             // over to the next target.
             fireCountdown -= Time.deltaTime;
         }
+        // A held target below the mounting plane turns the beam off until it is back in the arc.
+        else if (IAmALaserBeamer && lineRenderer.enabled == true)
+        {
+            lineRenderer.enabled = false;
+            impactEffect.Stop();
+        }
     }
 
     void Shoot ()

@@ -46,7 +46,10 @@ public class WaveSpawner : MonoBehaviour
 
     IEnumerator SpawnWave()
     {
-        // No bound check here: a spawn after the last wave index throws.
+        // After the last wave no more enemies come.
+        if (waveIndex >= waves.Length)
+            yield break;
+
         Wave wave = waves[waveIndex];
 
         for(int i = 0; i < wave.count; i++)

@@ -75,7 +75,7 @@ public class turretUI : MonoBehaviour
             
             if (Physics.Raycast(ray, out hit, 500.0f))
             {
-                if(hit.collider != gameObject || hit.collider != GetComponentInParent<GameObject>())
+                if(hit.collider.gameObject != gameObject && hit.collider.gameObject != parentTurretScript.gameObject)
                 {
                     gameObject.SetActive(false);
                 }

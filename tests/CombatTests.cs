@@ -53,13 +53,17 @@ public class CombatTests
         Vector3 pixel = Camera.main.WorldToScreenPoint(second.transform.position);
         host.Do($"mouse {pixel.x} {pixel.y}", "press Mouse0");
         Assert.True(second.localUI.activeSelf);
+        host.Do("hover NormalEnemyInfo", "press Mouse0", "leave NormalEnemyInfo");
+        Assert.True(second.localUI.activeSelf);
 
         second.TakeDamage(40);
         Assert.Equal(0.6f, second.healthBar.fillAmount, 3);
         int metal = Game.Get<GroundPlacementController>("GameMaster").Metal;
         second.TakeDamage(60);
+        second.TakeDamage(60);
         host.Do("wait 0.02");
         Assert.True(second == null);
+        Assert.Equal(1, WaveSpawner.EnemiesAlive);
         Assert.True(Game.Shown("EnemyExplosion(Clone)"));
         Assert.Equal(metal + 5, Game.Get<GroundPlacementController>("GameMaster").Metal);
     }
@@ -128,6 +132,13 @@ public class CombatTests
         nearer.transform.position = new Vector3(0, 60, 40);
         host.Do("wait 0.6");
         Assert.False(laser.lineRenderer.enabled);
+
+        nearer.transform.position = new Vector3(0, 20, -22);
+        host.Do("wait 0.6");
+        Assert.True(laser.lineRenderer.enabled);
+        nearer.transform.position = new Vector3(0, -10, -25);
+        host.Do("wait 0.1");
+        Assert.False(laser.lineRenderer.enabled);
     }
 
     [Fact]
@@ -141,7 +152,7 @@ public class CombatTests
         Assert.Equal("Fire Rate: 1", Game.Text("TurretPanelFireRate"));
         Assert.Equal(1f, Game.Get<Image>("TurretPanelHealth").fillAmount);
 
-        host.Do("button damage", "button range");
+        host.Do("hover damage", "press Mouse0", "leave damage", "button damage", "button range");
         Assert.Equal("Range: 45", Game.Text("TurretPanelRange"));
         Assert.Equal((14, 14), (economy.Energy, economy.Metal));
         Assert.False(Game.Get<Button>("rateOfFire").interactable);

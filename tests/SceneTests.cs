@@ -32,6 +32,7 @@ public class SceneTests
         Assert.Equal("MovieScene", SceneManager.GetActiveScene().name);
         host.Do("wait 0.2");
         Assert.Equal("MainEport", SceneManager.GetActiveScene().name);
+        Assert.False(sound.playing);
 
         new Host().Do("press Mouse0", "press Mouse0");
         Assert.Equal("MainEport", SceneManager.GetActiveScene().name);

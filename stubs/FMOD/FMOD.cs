@@ -11,6 +11,8 @@ namespace FMOD
 
 namespace FMOD.Studio
 {
+    public enum STOP_MODE { ALLOWFADEOUT, IMMEDIATE }
+
     public struct PARAMETER_ID
     {
         public int value;
@@ -53,6 +55,19 @@ namespace FMOD.Studio
         {
             playing = true;
             starts++;
+            return RESULT.OK;
+        }
+
+        public RESULT stop(STOP_MODE mode)
+        {
+            playing = false;
+            return RESULT.OK;
+        }
+
+        /// <summary>The instance goes once it has stopped; the host no longer lists it.</summary>
+        public RESULT release()
+        {
+            FMODUnity.RuntimeManager.instances.Remove(this);
             return RESULT.OK;
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop: the frame (Start, FixedUpdate with physics, Update, pointer
-// clicks, invokes and coroutines, deferred Destroy, scene loads), message dispatch by name and
-// Instantiate's copy of a prefab. The host calls Frame once a frame.
+// clicks, invokes and coroutines, deferred Destroy and OnDestroy, scene loads), message dispatch
+// by name and Instantiate's copy of a prefab. The host calls Frame once a frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -222,6 +222,13 @@ namespace UnityEngine
             SceneManager.LoadPending();
         }
 
+        /// <summary>OnDestroy to the woken components of objects that leave the scene.</summary>
+        internal static void SendOnDestroy(IEnumerable<GameObject> leaving)
+        {
+            foreach (GameObject g in leaving.ToList())
+                foreach (Component c in g.components.Where(c => c.awoken).ToList()) Send(c, "OnDestroy");
+        }
+
         static void DestroyNow(GameObject g)
         {
             g.transform.parentValue?.children.Remove(g.transform);
@@ -230,6 +237,7 @@ namespace UnityEngine
 
         static void MarkDestroyed(GameObject g)
         {
+            SendOnDestroy(new[] { g });
             g.destroyed = true;
             objects.Remove(g);
             foreach (Transform child in g.transform.children) MarkDestroyed(child.gameObject);

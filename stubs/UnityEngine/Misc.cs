@@ -77,6 +77,7 @@ namespace UnityEngine.SceneManagement
             pending = null;
             var build = scenes.Find(s => s.scene.name == next.name).build;
             if (build == null) { Console.WriteLine($"Scene '{next.name}' ({next.buildIndex}) couldn't be loaded"); return; }
+            Engine.SendOnDestroy(Engine.objects);
             Engine.Unload();
             active = next;
             Console.WriteLine($"Loaded scene {next.name}");
