@@ -92,7 +92,7 @@ namespace FMODUnity
     {
         static readonly Dictionary<string, EventDescription> descriptions = new Dictionary<string, EventDescription>();
 
-        /// <summary>Every instance made so far, for the host's show.</summary>
+        /// <summary>Every instance made and not yet released, for the host's show.</summary>
         public static readonly List<EventInstance> instances = new List<EventInstance>();
 
         public static EventDescription GetEventDescription(string path)
