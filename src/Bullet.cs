@@ -53,7 +53,7 @@ public class Bullet : MonoBehaviour
 
     void HitTarget ()
     {
-        GameObject effectIns = (GameObject)Instantiate(impactEffect, transform.position, transform.rotation);
+        GameObject effectIns = Instantiate(impactEffect, transform.position, transform.rotation);
             // The effect outlives the bullet and is removed after two seconds.
             Destroy(effectIns, 2f);
         // A radius of zero, the default, means single-target damage. Above zero, every

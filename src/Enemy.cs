@@ -146,7 +146,7 @@ public class Enemy : MonoBehaviour, IPointerClickHandler
 
     private void Die()
     {
-        GameObject effectIns = (GameObject)Instantiate(explodeEffect, transform.position, transform.rotation);
+        GameObject effectIns = Instantiate(explodeEffect, transform.position, transform.rotation);
         Destroy(effectIns, 2f);
 
         // Each enemy leaves the alive count exactly once, here or on reaching its goal.
@@ -220,7 +220,7 @@ public class Enemy : MonoBehaviour, IPointerClickHandler
         if (isDisabled == true)
             return;
 
-        GameObject bulletGO = (GameObject)Instantiate(bombPrefab, firePoint.position, firePoint.rotation);
+        GameObject bulletGO = Instantiate(bombPrefab, firePoint.position, firePoint.rotation);
         Bullet bullet = bulletGO.GetComponent<Bullet>();
 
         if (bullet != null)

@@ -166,7 +166,7 @@ public class GroundPlacementController : MonoBehaviour
                 // the preview stays.
                 if (wasHit != null && !currentPlaceableObject.GetComponent<CollisionDetection>().touching)
                 {
-                    GameObject place = (GameObject)Instantiate(placeableObjectPrefabs[currentPrefabIndex], currentPlaceableObject.transform.position, currentPlaceableObject.transform.rotation);
+                    GameObject place = Instantiate(placeableObjectPrefabs[currentPrefabIndex], currentPlaceableObject.transform.position, currentPlaceableObject.transform.rotation);
                     // Parenting to the hit transform makes the building move with the surface it
                     // was placed on.
                     place.transform.parent = wasHit;

@@ -266,7 +266,7 @@ public class Tower : MonoBehaviour, IPointerClickHandler
 
     void Shoot ()
     {
-        GameObject bulletgameObject = (GameObject)Instantiate(bulletPrefab, firePoint.position, firePoint.rotation);
+        GameObject bulletgameObject = Instantiate(bulletPrefab, firePoint.position, firePoint.rotation);
 
 
         Bullet bullet = bulletgameObject.GetComponent<Bullet>();
@@ -373,7 +373,7 @@ public class Tower : MonoBehaviour, IPointerClickHandler
 
         if (i == 4)
         {
-            var instance = Instantiate(Sniper, this.gameObject.transform.position, this.gameObject.transform.rotation) as GameObject;
+            var instance = Instantiate(Sniper, this.gameObject.transform.position, this.gameObject.transform.rotation);
             instance.transform.parent = this.gameObject.transform.parent;
             // Destroy takes effect at the end of the frame, so the rest of this call still runs.
             Destroy(this.gameObject);
@@ -381,14 +381,14 @@ public class Tower : MonoBehaviour, IPointerClickHandler
 
         if (i == 5)
         {
-            var instance = Instantiate(MissleLauncer, this.gameObject.transform.position, this.gameObject.transform.rotation) as GameObject;
+            var instance = Instantiate(MissleLauncer, this.gameObject.transform.position, this.gameObject.transform.rotation);
             instance.transform.parent = this.gameObject.transform.parent;
             Destroy(this.gameObject);
         }
 
         if (i == 6)
         {
-            var instance = Instantiate(Minigun, this.gameObject.transform.position, this.gameObject.transform.rotation) as GameObject;
+            var instance = Instantiate(Minigun, this.gameObject.transform.position, this.gameObject.transform.rotation);
             instance.transform.parent = this.gameObject.transform.parent;
             Destroy(this.gameObject);
         }
@@ -455,7 +455,7 @@ public class Tower : MonoBehaviour, IPointerClickHandler
         Debug.Log("Rip");
 
         // We create a variable, because it doesnt automatically destroy it. We wanna destroy it after 2 Sec.
-        GameObject effectIns = (GameObject)Instantiate(explodeEffect, transform.position, transform.rotation);
+        GameObject effectIns = Instantiate(explodeEffect, transform.position, transform.rotation);
         Destroy(effectIns, 2f);
 
     }
