@@ -54,8 +54,8 @@ public class CameraMovement : MonoBehaviour
             // The camera is moved to the target, rotated there, and then backed off, so it orbits
             // the target at a fixed distance.
             cam.transform.position = target.position;
-            cam.transform.Rotate(new Vector3(1, 0, 0), rotateVertical);
-            cam.transform.Rotate(new Vector3(0, 1, 0), rotateHorizontal, Space.World);
+            cam.transform.Rotate(Vector3.right, rotateVertical);
+            cam.transform.Rotate(Vector3.up, rotateHorizontal, Space.World);
             cam.transform.Translate(new Vector3(0, 0, -distanceToTarget));
 
             previousPosition = direction;

@@ -10,6 +10,6 @@ public class MoonMovement : MonoBehaviour
     void Update()
     {
         // updates position to move the character properly
-        transform.RotateAround(new Vector3(0, 0, 0), transform.up, Time.deltaTime * TurnSpeed);
+        transform.RotateAround(Vector3.zero, transform.up, Time.deltaTime * TurnSpeed);
     }
 }

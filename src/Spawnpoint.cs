@@ -10,7 +10,7 @@ public class Spawnpoint : MonoBehaviour
     void Update()
     {
         // updates position to move the character properly
-        transform.RotateAround(new Vector3(0, 0, 0), Vector3.left, Time.deltaTime * TurnSpeed);
-        transform.RotateAround(new Vector3(0, 0, 0), transform.up, Time.deltaTime * TurnSpeed);
+        transform.RotateAround(Vector3.zero, Vector3.left, Time.deltaTime * TurnSpeed);
+        transform.RotateAround(Vector3.zero, transform.up, Time.deltaTime * TurnSpeed);
     }
 }
