@@ -44,8 +44,8 @@ public class CameraMovement : MonoBehaviour
         }
         else if(Input.GetMouseButton(1))
         {
-            Vector3 direction = cam.ScreenToViewportPoint(Input.mousePosition);
-            Vector3 rotateBy = previousPosition - direction;
+            Vector3 newPosition = cam.ScreenToViewportPoint(Input.mousePosition);
+            Vector3 rotateBy = previousPosition - newPosition;
 
             // A full-viewport drag of 1.0 turns the camera by 180 degrees.
             float rotateHorizontal = -rotateBy.x * 180;
@@ -58,7 +58,7 @@ public class CameraMovement : MonoBehaviour
             cam.transform.Rotate(Vector3.up, rotateHorizontal, Space.World);
             cam.transform.Translate(new Vector3(0, 0, -distanceToTarget));
 
-            previousPosition = direction;
+            previousPosition = newPosition;
         }
 
         if(Input.mouseScrollDelta.y != 0)

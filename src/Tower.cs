@@ -176,9 +176,9 @@ public class Tower : MonoBehaviour, IPointerClickHandler
 
         if (target != null)
         {
-            float distanceToTurret = Vector3.Distance(transform.position, target.position);
+            float distanceToTarget = Vector3.Distance(transform.position, target.position);
 
-            if (nearestEnemy != null && distanceToTurret >= range && shortestDistance <= range)
+            if (nearestEnemy != null && distanceToTarget >= range && shortestDistance <= range)
             {
                 // We set the target transform to the target enemy
                 target = nearestEnemy.transform;
