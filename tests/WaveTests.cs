@@ -7,7 +7,7 @@ using Xunit;
 
 public class WaveTests
 {
-    public static void Run(float seconds)
+    static void Run(float seconds)
     {
         for (int i = (int)System.Math.Round(seconds / Time.fixedDeltaTime); i > 0; i--) Engine.Frame();
     }
