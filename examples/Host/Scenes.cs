@@ -227,12 +227,9 @@ public static class Scenes
     /// <summary>The blueprint or redprint that follows the pointer: a trigger on the Ignore Raycast layer.</summary>
     static GameObject Preview(string name)
     {
-        GameObject preview = GameObject.Prefab(name);
+        GameObject preview = Prefab(name, "Untagged");
         preview.layer = 2;
-        BoxCollider box = preview.AddComponent<BoxCollider>();
-        box.size = new Vector3(2, 2, 2);
-        box.center = new Vector3(0, 1, 0);
-        box.isTrigger = true;
+        preview.GetComponent<BoxCollider>().isTrigger = true;
         preview.AddComponent<CollisionDetection>();
         return preview;
     }
