@@ -72,7 +72,7 @@ namespace UnityEngine
             }
             if (m == null) return;
             try { m.Invoke(c, args.Take(m.GetParameters().Length).ToArray()); }
-            catch (TargetInvocationException e) { Report(e.InnerException); }
+            catch (TargetInvocationException e) { Report(e); }
         }
 
         internal static void Report(Exception e)
@@ -197,7 +197,7 @@ namespace UnityEngine
 
             foreach (Invocation i in invokes.Where(i => i.due <= Time.timeAsDouble + Epsilon).OrderBy(i => i.due).ToList())
             {
-                if (i.target == null) { invokes.Remove(i); continue; }
+                if (i.target == null) continue;
                 Send(i.target, i.method);
                 if (i.repeat > 0) i.due += i.repeat;
                 else invokes.Remove(i);
